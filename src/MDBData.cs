@@ -1,4 +1,3 @@
-using C_Xls;
 using System;
 using System.Collections;
 using System.Data;
@@ -685,7 +684,7 @@ namespace GenerateArchive
 				iD	= -2;
 				return iD;
 			}
-			string strInsert		= "insert 题名利用数据(sxh,题名) values("+sxh.ToString () +",@题名)";
+			string strInsert		= "insert 题名利用数据(顺序号,题名) values("+sxh.ToString () +",@题名)";
 
 			SqlConnection conn		= new SqlConnection (C_Config.conStr);
 			SqlCommand comm			= new SqlCommand ();
@@ -1637,7 +1636,7 @@ namespace GenerateArchive
 			{   
 				SqlConnection conn	= new SqlConnection(C_Config.conStr);
 				SqlDataAdapter da	= new SqlDataAdapter();
-				SqlCommand cmds		= new SqlCommand ("select * from 卷内目录 where 档号=@档号",conn);
+				SqlCommand cmds		= new SqlCommand ("select 档号,顺序号,文号,责任者,题名,日期,页号,备注,附件描述,id,完成时间,用户ID from 卷内目录 where 档号=@档号",conn);
 				cmds.Parameters.AddWithValue ("@档号", aid ?? "");
 
 				da.SelectCommand	= cmds;
@@ -1853,7 +1852,7 @@ namespace GenerateArchive
 		{
 			int sum = 0;
 			string perIDWith15 = perIDSrc.Substring(0, 6);
-			perIDWith15 += perIDSrc.Substring(9, 9); 
+			perIDWith15 += perIDSrc.Substring(8, 9); 
 			return perIDWith15;
 		}
 

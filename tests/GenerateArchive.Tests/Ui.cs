@@ -1,0 +1,71 @@
+using System;
+using System.Collections.Generic;
+using System.Configuration;
+using System.Data.SqlClient;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace GenerateArchive.Tests
+{
+	/// <summary>
+	/// Base of the tests: the program's own connection setting, the seeded administrator signed in for the
+	/// length of a test, as Program does, and a user who reads and clicks away every message box. A message
+	/// box that a test did not ask for fails it.
+	/// </summary>
+	public abstract class SignedIn : IDisposable
+	{
+		protected readonly MDBData db	= new MDBData();
+		readonly List<string> shown		= new List<string>();
+		readonly Timer user				= new Timer { Interval = 20 };
+
+		protected SignedIn()
+		{
+			C_Config.conStr	= ConfigurationManager.OpenExeConfiguration(typeof(MDBData).Assembly.Location)
+				.ConnectionStrings.ConnectionStrings["getArchive"].ConnectionString;
+			user.Tick	+= (s, e) =>
+			{
+				Form box	= Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
+				if (box == null)
+					return;
+				shown.Add((string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box));
+				((Button[])box.GetType().GetField("buttons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box))[0].PerformClick();
+			};
+			user.Start();
+			Assert.True(db.SignIn("admin", "admin"));
+		}
+
+		/// <summary>The message boxes that a step of a test shows.</summary>
+		protected string[] Shown(Action step)
+		{
+			int from	= shown.Count;
+			step();
+			string[] texts	= shown.Skip(from).ToArray();
+			shown.RemoveRange(from, texts.Length);
+			return texts;
+		}
+
+		/// <summary>Writes rows that no method of MDBData writes.</summary>
+		protected static void Exec(string sql, string value)
+		{
+			using (var conn = new SqlConnection(C_Config.conStr))
+			using (var comm = new SqlCommand(sql, conn))
+			{
+				comm.Parameters.AddWithValue("@v", value);
+				conn.Open();
+				comm.ExecuteNonQuery();
+			}
+		}
+
+		public void Dispose()
+		{
+			db.SignOut();
+			user.Dispose();
+			GC.Collect();
+			Assert.True(shown.Count == 0, string.Join("\n", shown));
+		}
+	}
+}
