@@ -71,8 +71,6 @@ namespace GenerateArchive
                 dtInfo = ds.Tables[0];
             }
 
-            dataGridView1.DataSource = dtInfo;
-
             // An empty volume gets one seeded row so the grid always has row 0, which the layout
             // and save code index directly.
             if (ds.Tables[0].Rows.Count == 0)
@@ -122,6 +120,7 @@ namespace GenerateArchive
                 newdr["用户ID"] = C_Config.appUserID;
                 dtInfo.Rows.Add(newdr);
             }
+            dataGridView1.DataSource = dtInfo;
             dataGridView1.Refresh();
         }
 
@@ -184,6 +183,7 @@ namespace GenerateArchive
 
                     // A null cell above throws here; the empty catch silently drops the copy.
                     string upString = dataGridView1.Rows[iRowIndex - 1].Cells[iColumnIndex].Value.ToString();
+                    dataGridView1.EndEdit();
                     dataGridView1.Rows[iRowIndex].Cells[iColumnIndex].Value = upString;
                     dataGridView1.Refresh();
                     // Moving the current cell away and back commits the new value and redraws the
@@ -234,7 +234,7 @@ namespace GenerateArchive
                     // Removes from the highest index down so earlier removals don't shift the
                     // indices still to be removed.
                     int j1 = int.Parse(dellist[dellist.Count - 1 - i].ToString());
-                    dataGridView1.Rows.RemoveAt(j1);
+                    (dataGridView1.Rows[j1].DataBoundItem as DataRowView).Delete();
                 }
                 if (dellist.Count > 0)
                 {
@@ -367,8 +367,9 @@ namespace GenerateArchive
                 else
                 {
                     int iRow = dataGridView1.CurrentCell.RowIndex;
-                    DataGridViewRow dr = dataGridView1.Rows[iRow];
-                    dataGridView1.Rows.Remove(dr);
+                    DataRowView dr = dataGridView1.Rows[iRow].DataBoundItem as DataRowView;
+                    dataGridView1.CurrentCell = null;
+                    dr.Delete();
                 }
                 for (int i = 0; i < dataGridView1.RowCount; i++)
                 {
@@ -409,11 +410,11 @@ namespace GenerateArchive
                 dtInfo.Rows.InsertAt(dr, iRow);
                 dataGridView1.DataSource = dtInfo;
                 dataGridView1.Refresh();
+                dataGridView1.CurrentCell = dataGridView1[2, iRow];
                 for (int i = 0; i < dataGridView1.RowCount; i++)
                 {
                     dataGridView1.Rows[i].Cells[1].Value = (i + 1);
                 }
-                dataGridView1.CurrentCell = dataGridView1[2, iRow];
             }
             catch (Exception ee)
             {
@@ -618,9 +619,9 @@ namespace GenerateArchive
         {
 
             e.CellStyle.BackColor = Color.FromName("window");
-            // TextChanged is attached every time an editor opens on column 5, and handlers pile up
-            // because it is never detached.
-            if (dataGridView1.CurrentCell.ColumnIndex == 5)
+            // TextChanged is attached every time an editor opens on the title column 4, and handlers
+            // pile up because it is never detached.
+            if (dataGridView1.CurrentCell.ColumnIndex == 4)
             {
                 CellEdit = (DataGridViewTextBoxEditingControl)e.Control;
                 CellEdit.SelectAll();
@@ -630,12 +631,11 @@ namespace GenerateArchive
 
         private void textControl_TextChanged(object sender, EventArgs e)
         {
-            if (dataGridView1.CurrentCell.ColumnIndex == 5)
+            if (dataGridView1.CurrentCell.ColumnIndex == 4)
             {
                 string text = ((TextBox)sender).Text;
                 string myText = dataGridView1.CurrentCell.EditedFormattedValue.ToString();
-                // Compares the length against the title limit while the checked column is 5, the
-                // date column.
+                // Compares the length against the title limit while the title column is edited.
                 if (text.Length > iTitleNum)
                 {
                     ((TextBox)sender).ForeColor = Color.Red;

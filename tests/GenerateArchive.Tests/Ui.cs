@@ -12,20 +12,18 @@ using Xunit;
 namespace GenerateArchive.Tests
 {
 	/// <summary>
-	/// Base of the tests: the program's own connection setting, the seeded administrator signed in for the
-	/// length of a test, as Program does, and a user who reads and clicks away every message box. A message
-	/// box that a test did not ask for fails it.
+	/// Base of the tests: the program's own connection setting, and a user who reads and clicks away every
+	/// message box. A message box that a test did not ask for fails it; the login is signed out at the end.
 	/// </summary>
-	public abstract class SignedIn : IDisposable
+	public abstract class UserTest : IDisposable
 	{
 		protected readonly MDBData db	= new MDBData();
 		readonly List<string> shown		= new List<string>();
 		readonly Timer user				= new Timer { Interval = 20 };
 
-		protected SignedIn()
+		protected UserTest()
 		{
-			C_Config.conStr	= ConfigurationManager.OpenExeConfiguration(typeof(MDBData).Assembly.Location)
-				.ConnectionStrings.ConnectionStrings["getArchive"].ConnectionString;
+			C_Config.conStr	= ConfigurationManager.ConnectionStrings["getArchive"].ConnectionString;
 			user.Tick	+= (s, e) =>
 			{
 				Form box	= Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible);
@@ -35,7 +33,6 @@ namespace GenerateArchive.Tests
 				((Button[])box.GetType().GetField("buttons", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box))[0].PerformClick();
 			};
 			user.Start();
-			Assert.True(db.SignIn("admin", "admin"));
 		}
 
 		/// <summary>The message boxes that a step of a test shows.</summary>
@@ -60,12 +57,38 @@ namespace GenerateArchive.Tests
 			}
 		}
 
+		/// <summary>Starts the program as a user does, and does the step once its window is open.</summary>
+		protected static void Run<T>(string[] args, Action<T> step) where T : Form
+		{
+			var start	= new Timer { Interval = 100 };
+			start.Tick	+= (s, e) =>
+			{
+				T form	= Application.OpenForms.OfType<T>().FirstOrDefault(f => f.Visible);
+				if (form == null)
+					return;
+				start.Dispose();
+				step(form);
+			};
+			start.Start();
+			Program.Main(args);
+			start.Dispose();
+		}
+
 		public void Dispose()
 		{
 			db.SignOut();
 			user.Dispose();
 			GC.Collect();
 			Assert.True(shown.Count == 0, string.Join("\n", shown));
+		}
+	}
+
+	/// <summary>The data jobs' tests run with the seeded administrator signed in, as Program signs in.</summary>
+	public abstract class SignedIn : UserTest
+	{
+		protected SignedIn()
+		{
+			Assert.True(db.SignIn("admin", "admin"));
 		}
 	}
 }
