@@ -6,9 +6,10 @@
 set -euo pipefail
 cd "$(dirname "$0")"
 
-if ! command -v mono >/dev/null || ! command -v xvfb-run >/dev/null || ! command -v pg_ctlcluster >/dev/null; then
+packages="mono-devel xvfb xauth postgresql fonts-wqy-microhei"
+if ! dpkg -s $packages >/dev/null 2>&1; then
 	apt-get update
-	DEBIAN_FRONTEND=noninteractive apt-get install -y mono-devel xvfb xauth postgresql
+	DEBIAN_FRONTEND=noninteractive apt-get install -y $packages
 fi
 
 version=$(ls /etc/postgresql | sort -n | tail -1)
