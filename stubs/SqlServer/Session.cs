@@ -62,7 +62,7 @@ sealed class Session(TcpClient client, string pgConnectionString)
 				Send(w.Take());
 			}
 		}
-		catch (Exception e) when (e is IOException or EndOfStreamException or SocketException)
+		catch (Exception e) when (e is IOException or SocketException)
 		{
 		}
 		finally

@@ -120,10 +120,13 @@ namespace GenerateArchive.Tests
 			Assert.True(db.MultiUpdateData(dt, aid));
 			DataRow saved	= db.getAllJuanDataFromID(aid, 1).Tables[0].Rows.Cast<DataRow>().Single();
 			Assert.Equal("养老材料", saved["文件材料题名"]);
-			int id	= db.getIDfromJuan(new C_Juan { 档号 = aid, 题名 = null, 顺序号 = "1" });
+			Exec("update 卷内目录 set 题名='养老题名' where 档号=@v", aid);
+			Assert.Equal(saved["id"], db.getIDfromJuan(new C_Juan { 档号 = aid, 题名 = "养老题名", 顺序号 = "1" }));
 
 			DataTable one	= db.getAllJuanDataFromID((int)saved["id"]).Tables[0];
+			one.Rows[0]["姓名"]	= "王五五";
 			Assert.True(db.UpdateJuanByID(one, (int)saved["id"]));
+			Assert.Equal("王五五", db.GetJuanDataFromID((int)saved["id"]).Tables[0].Rows[0]["姓名"]);
 
 			var ds	= new DataSet();
 			DataTable batch	= ds.Tables.Add();
@@ -145,19 +148,11 @@ namespace GenerateArchive.Tests
 		public void Volumes()
 		{
 			const string aid	= "J7-0001";
-			DataTable an	= db.getAllAnData("全宗1").Tables[0];
-			DataRow row		= an.NewRow();
-			row["档号"]		= aid;
-			row["全宗号"]	= "全宗1";
-			row["文件题名"]	= "案卷题名";
-			row["成文日期"]	= "2021-3-5";
-			row["用户ID"]	= C_Config.appUserID;
-			an.Rows.Add(row);
-			Assert.True(db.UpdateAnByDataTable(an, aid));
+			Volume(aid);
 			Assert.True(db.existAnAid(aid));
-			Assert.Equal("案卷题名", db.getAnDataBy档号(aid).Tables[0].Rows[0]["文件题名"]);
+			Assert.Equal("关于档案整理的通知", db.getAnDataBy档号(aid).Tables[0].Rows[0]["文件题名"]);
 			Assert.Equal(new[] { aid }, Column(db.getAllAnData("全宗1").Tables[0], "档号"));
-			Assert.True(string.CompareOrdinal(db.getLastAnAid(), aid) >= 0);
+			Assert.Equal(aid, db.getLastAnAid());
 
 			DataTable juan	= db.getJuanDataBy档号(aid).Tables[0];
 			juan.Rows.Add(aid, 1, "", "甲", "题名", "20210305", "1/1", "", "", null, DateTime.Now, C_Config.appUserID);

@@ -14,22 +14,6 @@ namespace GenerateArchive.Tests
 	{
 		static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();
 
-		/// <summary>A volume of 案卷表, written as J7 writes it.</summary>
-		void Volume(string aid)
-		{
-			DataTable an	= db.getAllAnData("").Tables[0];
-			DataRow row		= an.NewRow();
-			row["档号"]		= aid;
-			row["文号"]		= "档发〔2021〕1号";
-			row["责任者"]	= "市档案局";
-			row["文件题名"]	= "关于档案整理的通知";
-			row["成文日期"]	= "2021-3-5";
-			row["页数"]		= "3";
-			row["备注"]		= "";
-			an.Rows.Add(row);
-			Assert.True(db.UpdateAnByDataTable(an, aid));
-		}
-
 		/// <summary>A key as the form receives it from the keyboard.</summary>
 		static void Press(Form form, Keys keys)
 		{

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.Reflection;
@@ -43,6 +44,24 @@ namespace GenerateArchive.Tests
 			string[] texts	= shown.Skip(from).ToArray();
 			shown.RemoveRange(from, texts.Length);
 			return texts;
+		}
+
+		/// <summary>A volume of 案卷表, written through MDBData as J7 writes it.</summary>
+		protected void Volume(string aid)
+		{
+			DataTable an	= db.getAllAnData("全宗1").Tables[0];
+			DataRow row		= an.NewRow();
+			row["档号"]		= aid;
+			row["全宗号"]	= "全宗1";
+			row["文号"]		= "档发〔2021〕1号";
+			row["责任者"]	= "市档案局";
+			row["文件题名"]	= "关于档案整理的通知";
+			row["成文日期"]	= "2021-3-5";
+			row["页数"]		= "3";
+			row["备注"]		= "";
+			row["用户ID"]	= C_Config.appUserID;
+			an.Rows.Add(row);
+			Assert.True(db.UpdateAnByDataTable(an, aid));
 		}
 
 		/// <summary>Writes rows that no method of MDBData writes.</summary>
