@@ -7,11 +7,11 @@ create table 部门表 (
 
 create table 用户表 (
 	用户ID		serial primary key,
-	用户登录名	text unique,
+	用户登录名	text,
 	用户姓名	text,
 	用户密码	text,
 	功能权限	text,
-	账户状态	boolean not null default false,
+	账户状态	boolean,
 	部门ID		int
 );
 
