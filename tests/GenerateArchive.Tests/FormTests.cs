@@ -28,6 +28,12 @@ namespace GenerateArchive.Tests
 			grid.CurrentCell			= grid[toColumn, row];
 		}
 
+		/// <summary>Starts the program on a volume as the seeded administrator, and does the step in its grid.</summary>
+		static void OpenVolume(string aid, Action<frmInputJuan, DataGridView> step)
+		{
+			Run<frmInputJuan>(new[] { "admin", "admin", aid }, form => step(form, Find<DataGridView>(form, "dataGridView1")));
+		}
+
 		static string[] Column(DataGridView grid, int column) => grid.Rows.Cast<DataGridViewRow>().Select(r => r.Cells[column].Value.ToString()).ToArray();
 
 		[Fact]
@@ -66,9 +72,8 @@ namespace GenerateArchive.Tests
 		{
 			Volume("J3-0001");
 			var said	= new List<string>();
-			Run<frmInputJuan>(new[] { "admin", "admin", "J3-0001" }, form =>
+			OpenVolume("J3-0001", (form, grid) =>
 			{
-				var grid	= Find<DataGridView>(form, "dataGridView1");
 				Assert.Equal(new object[] { "J3-0001", 1, "档发〔2021〕1号", "市档案局", "关于档案整理的通知", "20210305", "1/3" },
 					grid.Rows[0].Cells.Cast<DataGridViewCell>().Take(7).Select(c => c.Value).ToArray());
 
@@ -100,9 +105,8 @@ namespace GenerateArchive.Tests
 			Assert.Equal(new[] { "数据保存成功" }, said);
 			Assert.False(Application.OpenForms.OfType<frmInputJuan>().Any());
 
-			Run<frmInputJuan>(new[] { "admin", "admin", "J3-0001" }, form =>
+			OpenVolume("J3-0001", (form, grid) =>
 			{
-				var grid	= Find<DataGridView>(form, "dataGridView1");
 				Assert.Equal(new[] { "关于档案整理的通知", "第二件" }, Column(grid, 4));
 				Assert.Equal(new[] { "1", "2/3" }, Column(grid, 6));
 				Assert.Equal(new[] { "1", "1" }, Column(grid, 11));
@@ -115,9 +119,8 @@ namespace GenerateArchive.Tests
 		{
 			Volume("J3-0002");
 			var said	= new List<string>();
-			Run<frmInputJuan>(new[] { "admin", "admin", "J3-0002" }, form =>
+			OpenVolume("J3-0002", (form, grid) =>
 			{
-				var grid	= Find<DataGridView>(form, "dataGridView1");
 				Press(form, Keys.Return);
 				foreach (var cell in new[] { Tuple.Create(6, 1, "1/3"), Tuple.Create(6, 1, "2"), Tuple.Create(6, 0, "1/3"), Tuple.Create(6, 0, "1"),
 					Tuple.Create(5, 1, "2021036"), Tuple.Create(5, 1, "20211350"), Tuple.Create(4, 1, ""), Tuple.Create(3, 1, "") })
@@ -135,9 +138,8 @@ namespace GenerateArchive.Tests
 		public void AnOverlongTitleTurnsRedWhileTyped()
 		{
 			Volume("J3-0003");
-			Run<frmInputJuan>(new[] { "admin", "admin", "J3-0003" }, form =>
+			OpenVolume("J3-0003", (form, grid) =>
 			{
-				var grid	= Find<DataGridView>(form, "dataGridView1");
 				grid.CurrentCell	= grid[4, 0];
 				Control editor	= grid.EditingControl;
 				editor.Text		= new string('题', 121);
