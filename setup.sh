@@ -13,7 +13,15 @@ if ! dpkg -s $packages >/dev/null 2>&1; then
 fi
 
 version=$(ls /etc/postgresql | sort -n | tail -1)
-pg_ctlcluster "$version" main status >/dev/null || pg_ctlcluster "$version" main start
+# A pid file left behind by a machine image can make the cluster look started: with no server process, start it anew.
+if ! pgrep -u postgres -x postgres >/dev/null; then
+	rm -f "/var/lib/postgresql/$version/main/postmaster.pid"
+	pg_ctlcluster "$version" main start
+fi
+for _ in $(seq 100); do
+	pg_isready -q && break
+	sleep 0.2
+done
 psql_admin() { su postgres -c "psql -qtA -v ON_ERROR_STOP=1 $*"; }
 
 if [ -f .standin.pid ] && kill -0 "$(cat .standin.pid)" 2>/dev/null && [ "${1:-}" = --fresh ]; then
