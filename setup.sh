@@ -13,9 +13,9 @@ if ! dpkg -s $packages >/dev/null 2>&1; then
 fi
 
 version=$(ls /etc/postgresql | sort -n | tail -1)
-# A pid file left behind by a machine image can make the cluster look started: with no server process, start it anew.
-if ! pgrep -u postgres -x postgres >/dev/null; then
-	rm -f "/var/lib/postgresql/$version/main/postmaster.pid"
+# A machine image can leave the pid and lock files of a server that is gone: when nothing answers, start it anew.
+if [ "$(pg_isready -q; echo $?)" = 2 ]; then
+	rm -f "/var/lib/postgresql/$version/main/postmaster.pid" /var/run/postgresql/.s.PGSQL.5432.lock
 	pg_ctlcluster "$version" main start
 fi
 for _ in $(seq 100); do
