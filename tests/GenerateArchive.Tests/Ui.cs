@@ -97,7 +97,6 @@ namespace GenerateArchive.Tests
 		{
 			db.SignOut();
 			user.Dispose();
-			GC.Collect();
 			Assert.True(shown.Count == 0, string.Join("\n", shown));
 		}
 	}
