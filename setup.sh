@@ -23,8 +23,9 @@ for _ in $(seq 100); do
 	sleep 0.2
 done
 psql_admin() { su postgres -c "psql -qtA -v ON_ERROR_STOP=1 $*"; }
+standin_running() { [ -f .standin.pid ] && kill -0 "$(cat .standin.pid)" 2>/dev/null; }
 
-if [ -f .standin.pid ] && kill -0 "$(cat .standin.pid)" 2>/dev/null && [ "${1:-}" = --fresh ]; then
+if [ "${1:-}" = --fresh ] && standin_running; then
 	kill "$(cat .standin.pid)"
 	rm .standin.pid
 fi
@@ -39,7 +40,7 @@ fi
 dotnet build -v q -nologo stubs/SqlServer
 dotnet build -v q -nologo tests/GenerateArchive.Tests
 
-if ! [ -f .standin.pid ] || ! kill -0 "$(cat .standin.pid)" 2>/dev/null; then
+if ! standin_running; then
 	nohup dotnet stubs/SqlServer/bin/Debug/net10.0/SqlServer.dll > standin.log 2>&1 &
 	echo $! > .standin.pid
 	for _ in $(seq 50); do
