@@ -110,7 +110,8 @@ create table 文书案卷目录 (
 	用户ID		int
 );
 
-create table 要素表 (like 文书案卷目录 including all);
+-- 要素表 是 文书案卷目录 的另一个名字
+create view 要素表 as select * from 文书案卷目录;
 
 create table 题名利用数据 (
 	id			serial primary key,

@@ -23,11 +23,16 @@ namespace GenerateArchive
 				return;
 			if (args.Length > 2)
 			{
-				DataRow row		= dbd.getAnDataBy档号(args[2]).Tables[0].Rows[0];
-				ArrayList list	= new ArrayList();
-				for (int i = 0; i < 6; i++)
-					list.Add(row[i]);
-				Application.Run(new frmInputJuan(args[2], list, 120, 50, 30));
+				DataRowCollection rows	= dbd.getAnDataBy档号(args[2]).Tables[0].Rows;
+				if (rows.Count == 0)
+					MessageBox.Show ("档号 " + args[2] + " 不存在！");
+				else
+				{
+					ArrayList list	= new ArrayList();
+					for (int i = 0; i < 6; i++)
+						list.Add(rows[0][i]);
+					Application.Run(new frmInputJuan(args[2], list, 120, 50, 30));
+				}
 			}
 			else
 			{

@@ -173,10 +173,9 @@ namespace GenerateArchive.Tests
 			Assert.True(db.existKeyAid(aid));
 			Assert.Equal("要素题名", db.getKeyDataBy档号(aid).Tables[0].Rows[0]["文件题名"]);
 
-			Exec("insert into 要素表(档号) values (@v)", aid);
-			Assert.Single(db.getKeyDataNoUserBy档号(aid).Tables[0].Rows);
+			Assert.Equal("要素题名", db.getKeyDataNoUserBy档号(aid).Tables[0].Rows.Cast<DataRow>().Single()["文件题名"]);
 			Assert.Equal(1, db.DeleteKeyBy档号(aid));
-			Assert.Empty(db.getKeyDataNoUserBy档号(aid).Tables[0].Rows);
+			Assert.False(db.existKeyAid(aid));
 		}
 
 		[Fact]
@@ -233,8 +232,7 @@ namespace GenerateArchive.Tests
 		public void ConnectionAndSettings()
 		{
 			Assert.True(db.TestSqlConnection("127.0.0.1", "getArchive", "sa", "sa"));
-			Exec("insert into 参数表(图像路径) values (@v)", "/srv/images");
-			Assert.Equal("/srv/images", db.getImagePath());
+			Assert.Equal("/srv/getarchive/images", db.getImagePath());
 		}
 
 		[Fact]

@@ -68,13 +68,22 @@ namespace GenerateArchive.Tests
 		}
 	
 		[Fact]
+		public void AnUnknownVolumeIsRefusedAndSignedOut()
+		{
+			bool opened	= false;
+			Assert.Equal(new[] { "档号 NO-SUCH 不存在！" }, Shown(() => OpenVolume("NO-SUCH", (form, grid) => { opened = true; form.Close(); })));
+			Assert.False(opened);
+			Assert.True(db.SignIn("admin", "admin"));
+		}
+
+		/// <summary>The seeded volume, which the README's start command opens.</summary>
+		[Fact]
 		public void EntersAVolumesDocumentList()
 		{
-			Volume("J3-0001");
 			var said	= new List<string>();
-			OpenVolume("J3-0001", (form, grid) =>
+			OpenVolume("0001-2021-0001", (form, grid) =>
 			{
-				Assert.Equal(new object[] { "J3-0001", 1, "档发〔2021〕1号", "市档案局", "关于档案整理的通知", "20210305", "1/3" },
+				Assert.Equal(new object[] { "0001-2021-0001", 1, "档发〔2021〕1号", "市档案局", "关于档案整理的通知", "20210305", "1/3" },
 					grid.Rows[0].Cells.Cast<DataGridViewCell>().Take(7).Select(c => c.Value).ToArray());
 
 				Press(form, Keys.Return);
@@ -105,7 +114,7 @@ namespace GenerateArchive.Tests
 			Assert.Equal(new[] { "数据保存成功" }, said);
 			Assert.False(Application.OpenForms.OfType<frmInputJuan>().Any());
 
-			OpenVolume("J3-0001", (form, grid) =>
+			OpenVolume("0001-2021-0001", (form, grid) =>
 			{
 				Assert.Equal(new[] { "关于档案整理的通知", "第二件" }, Column(grid, 4));
 				Assert.Equal(new[] { "1", "2/3" }, Column(grid, 6));
