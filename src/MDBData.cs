@@ -49,8 +49,8 @@ namespace GenerateArchive
 		/// <param name="sqlStr">数据库链接字符串</param>
 		public MDBData (string sqlStr)
 		{
-			SqlConnection conn = null;
-			SqlDataAdapter da = new SqlDataAdapter();
+			conn = null;
+			da = new SqlDataAdapter();
 			try
 			{
 				conn = new SqlConnection(sqlStr);
@@ -145,6 +145,7 @@ namespace GenerateArchive
 			catch(Exception ex)
 			{
 				Debug.WriteLine (ex.Message);
+				conn.Close();
 				return false;
 			}
 			return bRet;
@@ -203,7 +204,7 @@ namespace GenerateArchive
 				
 				conn.Open ();
 				
-				m_Cmd.ExecuteReader ();
+				m_Cmd.ExecuteNonQuery ();
 
 				bRet	= (q.Value.ToString()=="1"?false:true);
 
@@ -280,6 +281,7 @@ namespace GenerateArchive
 			catch (Exception ex)
 			{
 				Debug.WriteLine(ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close();
@@ -307,6 +309,7 @@ namespace GenerateArchive
 			{
 				ds	= null;
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -341,6 +344,7 @@ namespace GenerateArchive
 				myTrans.Rollback();
 				Console.WriteLine (ee);
 				Console.WriteLine ("Sorry, 部门名称更新时出错.");
+				conn.Close ();
 				return false;
 			}
 			conn.Close ();
@@ -375,6 +379,7 @@ namespace GenerateArchive
 				myTrans.Rollback();
 				Console.WriteLine (ee);
 				Console.WriteLine ("Sorry, 卷内目录标识设置时出错.");
+				conn.Close ();
 				return false;
 			}
 			conn.Close ();
@@ -389,7 +394,7 @@ namespace GenerateArchive
 				try
 				{
 					int iValue	= int.Parse(arr[i].ToString());
-					bResult		= UpdateJuanBiaoShi(iValue);
+					bResult		&= UpdateJuanBiaoShi(iValue);
 				}
 				catch(Exception ex)
 				{
@@ -465,6 +470,7 @@ namespace GenerateArchive
 				myTrans.Rollback();
 				Console.WriteLine (ee);
 				Console.WriteLine ("Sorry, 新增部门名称时出错.");
+				conn.Close ();
 				return false;
 			}
 			conn.Close ();
@@ -526,8 +532,10 @@ namespace GenerateArchive
 				Console.WriteLine (ee);
 				
 				Console.WriteLine ("Sorry, 要素表 can not be delete.");
+				conn.Close ();
 				return (-1);
 			}
+			conn.Close ();
 			return iD;
 		}
 
@@ -562,6 +570,7 @@ namespace GenerateArchive
 				myTrans.Rollback();
 				Console.WriteLine (ee);
 				Console.WriteLine ("Sorry, 新增修改情况时出错.");
+				conn.Close ();
 				return (-1);
 			}
 			conn.Close ();
@@ -583,6 +592,7 @@ namespace GenerateArchive
 			{
 				ds	= null;
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -640,8 +650,10 @@ namespace GenerateArchive
 				Console.WriteLine (ee);
 				
 				Console.WriteLine ("Sorry, 题名 can not be delete.");
+				conn.Close ();
 				return (-1);
 			}
+			conn.Close ();
 			return iD;
 		}
 		/// <summary>
@@ -664,6 +676,7 @@ namespace GenerateArchive
 			{
 				ds	= null;
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -677,9 +690,8 @@ namespace GenerateArchive
 		public int InsertTitle(int sxh,string title)
 		{
 			int iD					= 1;
-			iD						= getIDfromTitle (title);
 			//表示已经存在
-			if (iD>0)
+			if (getIDfromTitle (title)>0)
 			{
 				iD	= -2;
 				return iD;
@@ -706,6 +718,7 @@ namespace GenerateArchive
 				myTrans.Rollback();
 				Console.WriteLine (ee);
 				Console.WriteLine ("Sorry, 新增题名时出错.");
+				conn.Close ();
 				return -1;
 			}
 			conn.Close ();
@@ -790,6 +803,7 @@ namespace GenerateArchive
 				Console.WriteLine (ee);
 				
 				Console.WriteLine ("Sorry, 题名  can not be update.");
+				conn.Close ();
 				return (-1);
 			}
 			conn.Close ();
@@ -827,8 +841,10 @@ namespace GenerateArchive
 				Console.WriteLine (ee);
 				
 				Console.WriteLine ("Sorry, 题名 can not be delete.");
+				conn.Close ();
 				return (-1);
 			}
+			conn.Close ();
 			return iD;
 		}
 		/// <summary>
@@ -852,6 +868,7 @@ namespace GenerateArchive
 			{
 				ds	= null;
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -1098,8 +1115,8 @@ namespace GenerateArchive
 			}
 			conn.Close ();
 			comm.Dispose ();
-			reader.Close ();
-			reader.Dispose ();
+			if (reader!=null) reader.Close ();
+			if (reader!=null) reader.Dispose ();
 			return cUser;
 		}
 		/// <summary>
@@ -1159,8 +1176,10 @@ namespace GenerateArchive
 				Console.WriteLine (ee);
 				
 				Console.WriteLine ("Sorry, 用户表 can not be delete.");
+				conn.Close ();
 				return (-1);
 			}
+			conn.Close ();
 			return iD;
 		}
 
@@ -1195,6 +1214,7 @@ namespace GenerateArchive
 				Console.WriteLine (ee);
 				
 				Console.WriteLine ("Sorry, 卷内目录 can not be delete.");
+				conn.Close ();
 				return (-1);
 			}
 			//删除完成情况表，失败返回-2
@@ -1253,8 +1273,10 @@ namespace GenerateArchive
 				Console.WriteLine (ee);
 				
 				Console.WriteLine ("Sorry, 案卷表 can not be delete.");
+				conn.Close ();
 				return (-1);
 			}
+			conn.Close ();
 			return iD	;
 		}
 
@@ -1319,8 +1341,10 @@ namespace GenerateArchive
 				Console.WriteLine (ee);
 				
 				Console.WriteLine ("Sorry, 卷内目录 can not be delete.");
+				conn.Close ();
 				return (-1);
 			}
+			conn.Close ();
 			return iD	;
 		}
 
@@ -1363,6 +1387,7 @@ namespace GenerateArchive
 				Console.WriteLine (ee);
 				
 				Console.WriteLine ("Sorry, 用户表 can not be update.");
+				conn.Close ();
 				return (-1);
 			}
 			conn.Close ();
@@ -1484,6 +1509,7 @@ namespace GenerateArchive
 			catch (Exception ee)
 			{
 				Debug.WriteLine (ee.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -1509,6 +1535,7 @@ namespace GenerateArchive
 			catch (Exception ee)
 			{
 				Debug.WriteLine (ee.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -1884,6 +1911,7 @@ namespace GenerateArchive
 			{	
 				ds= null;
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -1920,6 +1948,7 @@ namespace GenerateArchive
 			{	
 				ds= null;
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -1950,6 +1979,7 @@ namespace GenerateArchive
 			{	
 				ds	= null;
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return true;
 			}
 			conn.Close ();
@@ -1977,6 +2007,7 @@ namespace GenerateArchive
 			{
 				ds	= null;
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -1999,6 +2030,7 @@ namespace GenerateArchive
 			{
 				ds	= null;
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -2101,6 +2133,7 @@ namespace GenerateArchive
 			catch(Exception ex)
 			{
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -2131,6 +2164,7 @@ namespace GenerateArchive
 			catch(Exception ex)
 			{
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -2157,6 +2191,7 @@ namespace GenerateArchive
 			catch(Exception ex)
 			{
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -2182,6 +2217,7 @@ namespace GenerateArchive
 			catch(Exception ex)
 			{
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -2204,6 +2240,7 @@ namespace GenerateArchive
 			catch(Exception ex)
 			{
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -2226,6 +2263,7 @@ namespace GenerateArchive
 			catch(Exception ex)
 			{
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -2247,6 +2285,7 @@ namespace GenerateArchive
 			catch(Exception ex)
 			{
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -2558,6 +2597,7 @@ namespace GenerateArchive
 			catch(Exception ex)
 			{
 				Debug.WriteLine (ex.Message);
+				conn.Close ();
 				return null;
 			}
 			conn.Close ();
@@ -2595,8 +2635,10 @@ namespace GenerateArchive
 				Console.WriteLine (ee);
 				
 				Console.WriteLine ("Sorry, 养老整理 can not be delete.");
+				conn.Close ();
 				return (-1);
 			}
+			conn.Close ();
 			return iD	;
 		}
 		

@@ -32,7 +32,7 @@ namespace GenerateArchive
 
 		private void btn_Cancel_Click(object sender, EventArgs e)
 		{
-			base.DialogResult = DialogResult.OK;
+			base.DialogResult = DialogResult.Cancel;
 		}
 
 		private void btn_OK_Click(object sender, EventArgs e)

@@ -84,9 +84,8 @@ namespace GenerateArchive
                 newdr["题名"] = dataList[2].ToString();
 
                 string strRQ = dataList[3].ToString();
-                // If the date holds none of '-', '/' or '.', the three slots stay null; the
-                // concatenation below then yields an empty date.
-                string[] strRQs = new string[3];
+                // If the date holds none of '-', '/' or '.', it stays one part, taken as it is.
+                string[] strRQs = { strRQ };
                 if (strRQ.IndexOf("-") > 0)
                 {
                     strRQs = strRQ.Split('-');
@@ -107,8 +106,8 @@ namespace GenerateArchive
                 }
 
                 // Builds yyyyMMdd, e.g. "2021-3-5" gives "20210305"; a date with fewer than three
-                // parts throws here.
-                newdr["日期"] = strRQs[0] + strRQs[1].PadLeft(2, '0') + strRQs[2].PadLeft(2, '0');
+                // parts gives only the parts it has.
+                newdr["日期"] = strRQs[0] + string.Concat(strRQs.Skip(1).Take(2).Select(p => p.PadLeft(2, '0')));
 
 
                 // The only row starts as the closing page, written as "1/N" with N from the page
@@ -205,7 +204,7 @@ namespace GenerateArchive
         private void saveJuan()
         {
             // Moving to row 0 ends any cell edit so its value reaches dtInfo before the checks.
-            dataGridView1.CurrentCell = dataGridView1[1, 0];
+            if (dataGridView1.RowCount > 0) dataGridView1.CurrentCell = dataGridView1[1, 0];
             int flag1 = 0;
             ArrayList dellist = new ArrayList();
             for (int i = 0; i < dataGridView1.Rows.Count; i++)
@@ -255,8 +254,10 @@ namespace GenerateArchive
 
             bool b = false;
             MDBData dbd = new MDBData();
-            // Saves the whole bound table under this volume number, then the form closes whether
-            // or not the save succeeded.
+            // Ends the edit of the current row too, so that its changes are saved with the others.
+            dataGridView1.BindingContext[dtInfo].EndCurrentEdit();
+            // Saves the whole bound table under this volume number; the form closes only when the
+            // save succeeded, and keeps its rows otherwise.
             b = dbd.UpdateJuanByDataTable(dtInfo, newAid);
             if (b)
             {
@@ -268,7 +269,7 @@ namespace GenerateArchive
             }
             dbd.Dispose();
             GC.Collect();
-            Close();
+            if (b) Close();
         }
 
         private void DataGridView1_DataBindingComplete(object sender, DataGridViewBindingCompleteEventArgs e)
@@ -306,11 +307,12 @@ namespace GenerateArchive
             if (iRow1 == dataGridView1.Rows.Count)
             {
                 #region
-                if (iRow == 0)
+                string strPH = dataGridView1[6, iRow].Value.ToString();
+                if (strPH.IndexOf("/") > 0)
                 {
-                    // The old last row stops being the closing page, so its "/" value is replaced
-                    // with a plain 1.
-                    dataGridView1[6, iRow].Value = 1;
+                    // The old last row stops being the closing page, so its "a/b" value is
+                    // replaced with its start page a.
+                    dataGridView1[6, iRow].Value = strPH.Substring(0, strPH.IndexOf("/"));
                 }
                 // Unbinding before the insert keeps the grid from reacting to a half-filled row;
                 // rebinding also re-runs the column layout.
@@ -323,7 +325,7 @@ namespace GenerateArchive
                 dr[7] = "";
                 dr[10] = System.DateTime.Now.ToShortDateString();
                 dr[11] = C_Config.appUserID;
-                dtInfo.Rows.InsertAt(dr, iRow + 1);
+                dtInfo.Rows.Add(dr);
                 dataGridView1.DataSource = dtInfo;
                 dataGridView1.Refresh();
                 for (int i = 0; i < dataGridView1.RowCount; i++)
@@ -406,8 +408,9 @@ namespace GenerateArchive
                 dr[10] = System.DateTime.Now.ToShortDateString();
                 dr[11] = C_Config.appUserID;
                 // Inserts above the current row, unlike addDataRow, which appends after the last
-                // row.
-                dtInfo.Rows.InsertAt(dr, iRow);
+                // row; rows deleted since the last save stay in dtInfo, so the grid's row is looked
+                // up there.
+                dtInfo.Rows.InsertAt(dr, dtInfo.Rows.IndexOf(dtInfo.DefaultView[iRow].Row));
                 dataGridView1.DataSource = dtInfo;
                 dataGridView1.Refresh();
                 dataGridView1.CurrentCell = dataGridView1[2, iRow];
@@ -619,12 +622,13 @@ namespace GenerateArchive
         {
 
             e.CellStyle.BackColor = Color.FromName("window");
-            // TextChanged is attached every time an editor opens on the title column 4, and handlers
-            // pile up because it is never detached.
+            // TextChanged is attached every time an editor opens on the title column 4; the grid
+            // reuses its editing control, so the handler is detached first and attached once.
             if (dataGridView1.CurrentCell.ColumnIndex == 4)
             {
                 CellEdit = (DataGridViewTextBoxEditingControl)e.Control;
                 CellEdit.SelectAll();
+                CellEdit.TextChanged -= new EventHandler(textControl_TextChanged);
                 CellEdit.TextChanged += new EventHandler(textControl_TextChanged);
             }
         }

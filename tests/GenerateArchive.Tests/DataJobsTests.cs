@@ -48,10 +48,25 @@ namespace GenerateArchive.Tests
 		}
 
 		[Fact]
+		public void AUserLookUpThatCannotReachTheDatabaseGivesAnEmptyUser()
+		{
+			string conStr	= C_Config.conStr;
+			C_Config.conStr	= "Data Source=127.0.0.1,1;Initial Catalog=getArchive;User ID=sa;Password=sa;Connect Timeout=1";
+			try
+			{
+				Assert.Equal("", db.GetUserByID(1).用户登录名);
+			}
+			finally
+			{
+				C_Config.conStr	= conStr;
+			}
+		}
+
+		[Fact]
 		public void Titles()
 		{
 			Assert.Equal(1, db.DeleteAllTitle());
-			db.InsertTitle(2, "乙");
+			Assert.Equal(1, db.InsertTitle(2, "乙"));
 			db.InsertTitle(1, "甲");
 			Assert.Equal(-2, db.InsertTitle(3, "甲"));
 			DataTable dt	= db.GetTitleData().Tables[0];
@@ -232,6 +247,9 @@ namespace GenerateArchive.Tests
 		public void ConnectionAndSettings()
 		{
 			Assert.True(db.TestSqlConnection("127.0.0.1", "getArchive", "sa", "sa"));
+			var opened	= new MDBData(C_Config.conStr);
+			Assert.Equal(ConnectionState.Open, opened.conn.State);
+			opened.Dispose();
 			Assert.Equal("/srv/getarchive/images", db.getImagePath());
 		}
 

@@ -108,6 +108,11 @@ namespace GenerateArchive.Tests
 				grid.CurrentCell	= grid[2, 2];
 				Press(form, Keys.Control | Keys.D);
 				Assert.Equal("档发〔2021〕2号", grid[2, 2].Value);
+				Type(grid, 3, 2, "市档案局", 4);
+				Type(grid, 4, 2, "第三件", 6);
+				Type(grid, 6, 2, "3/3", 7);
+				grid.CurrentCell	= grid[2, 2];
+				Find<Button>(form, "button2").PerformClick();
 
 				said.AddRange(Shown(() => Press(form, Keys.Control | Keys.S)));
 			});
@@ -116,9 +121,10 @@ namespace GenerateArchive.Tests
 
 			OpenVolume("0001-2021-0001", (form, grid) =>
 			{
-				Assert.Equal(new[] { "关于档案整理的通知", "第二件" }, Column(grid, 4));
-				Assert.Equal(new[] { "1", "2/3" }, Column(grid, 6));
-				Assert.Equal(new[] { "1", "1" }, Column(grid, 11));
+				Assert.Equal(new[] { "关于档案整理的通知", "第二件", "第三件" }, Column(grid, 4));
+				Assert.Equal(new[] { "1", "2", "3" }, Column(grid, 1));
+				Assert.Equal(new[] { "1", "2", "3/3" }, Column(grid, 6));
+				Assert.Equal(new[] { "1", "1", "1" }, Column(grid, 11));
 				form.Close();
 			});
 		}
@@ -136,11 +142,53 @@ namespace GenerateArchive.Tests
 					said.AddRange(Shown(() => Type(grid, cell.Item1, cell.Item2, cell.Item3, 7)));
 				said.AddRange(Shown(() => Find<Button>(form, "button10").PerformClick()));
 				Assert.True(form.Visible);
+				// Deleting both rows; the second delete says that no row is left to move to.
+				Shown(() => { Find<Button>(form, "button1").PerformClick(); Find<Button>(form, "button1").PerformClick(); });
+				said.AddRange(Shown(() => Press(form, Keys.Control | Keys.S)));
+				Assert.True(form.Visible);
 				form.Close();
 			});
 			Assert.Equal(new[] { "页号输入的数字不能比上一行页号数字小，请重新输入。", "是封口页，应带‘/’，请重新输入。", "页号输入的应是数字，不是最封口页，不应带‘/’，请重新输入。",
-				"日期输入的不是8位数据，请重新输入。", "日期输入错误，不能转换为日期型数据，请重新输入。", "题名是必填字段", "责任者是必填字段", "未发现有封口页，请检查" }, said);
+				"日期输入的不是8位数据，请重新输入。", "日期输入错误，不能转换为日期型数据，请重新输入。", "题名是必填字段", "责任者是必填字段", "未发现有封口页，请检查", "未发现有封口页，请检查" }, said);
 			Assert.Empty(db.GetJuanData("select * from 卷内目录 where 档号='J3-0002'").Tables[0].Rows);
+		}
+
+		[Fact]
+		public void AnEightDigitDateSeedsTheFirstRowAsItIs()
+		{
+			Volume("J3-0004");
+			Exec("update 案卷表 set 成文日期='20210305' where 档号=@v", "J3-0004");
+			object date	= null;
+			OpenVolume("J3-0004", (form, grid) =>
+			{
+				date	= grid[5, 0].Value;
+				form.Close();
+			});
+			Assert.Equal("20210305", date);
+		}
+
+		[Fact]
+		public void SavingKeepsTheCurrentRowsEditAndAFailedSaveKeepsTheForm()
+		{
+			Volume("J3-0005");
+			Assert.Equal(new[] { "数据保存成功" }, Shown(() => OpenVolume("J3-0005", (form, grid) =>
+			{
+				Type(grid, 4, 0, "改过的题名", 7);
+				Press(form, Keys.Control | Keys.S);
+			})));
+			var said	= new List<string>();
+			OpenVolume("J3-0005", (form, grid) =>
+			{
+				Assert.Equal("改过的题名", grid[4, 0].Value);
+				// Another user removes the saved row, so this save fails.
+				Exec("delete from 卷内目录 where 档号=@v", "J3-0005");
+				Type(grid, 4, 0, "又改过的题名", 7);
+				said.AddRange(Shown(() => Press(form, Keys.Control | Keys.S)));
+				Assert.True(form.Visible);
+				Assert.Equal("又改过的题名", grid[4, 0].Value);
+				form.Close();
+			});
+			Assert.Equal("数据保存失败", said.Last());
 		}
 
 		[Fact]
