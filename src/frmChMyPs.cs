@@ -32,14 +32,14 @@ namespace GenerateArchive
 
 		private void btn_Cancel_Click(object sender, EventArgs e)
 		{
-			base.DialogResult = DialogResult.Cancel;
+			DialogResult = DialogResult.Cancel;
 		}
 
 		private void btn_OK_Click(object sender, EventArgs e)
 		{
-			MDBData mDBData = new MDBData();
-			C_User userByID = mDBData.GetUserByID(C_Config.appUserID);
-			if (txt_ops.Text != userByID.用户密码)
+			MDBData dbd = new MDBData();
+			C_User user = dbd.GetUserByID(C_Config.appUserID);
+			if (txt_ops.Text != user.用户密码)
 			{
 				MessageBox.Show("输入的当前密码错误！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return;
@@ -54,18 +54,18 @@ namespace GenerateArchive
 				MessageBox.Show("两次输入的新密码不一致！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return;
 			}
-			userByID.用户密码 = txt_nps1.Text;
-			if (mDBData.UpdateUser(userByID) == 1)
+			user.用户密码 = txt_nps1.Text;
+			if (dbd.UpdateUser(user) == 1)
 			{
 				MessageBox.Show("修改成功！");
-				base.DialogResult = DialogResult.OK;
+				DialogResult = DialogResult.OK;
 			}
 			else
 			{
 				MessageBox.Show("修改密码失败！", "错误", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return;
 			}
-			mDBData.Dispose();
+			dbd.Dispose();
 		}
 
 		protected override void Dispose(bool disposing)
@@ -141,20 +141,20 @@ namespace GenerateArchive
 			btn_OK.Text = "完成";
 			btn_OK.UseVisualStyleBackColor = true;
 			btn_OK.Click += new System.EventHandler(btn_OK_Click);
-			base.AutoScaleDimensions = new System.Drawing.SizeF(6f, 12f);
-			base.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-			base.ClientSize = new System.Drawing.Size(253, 196);
-			base.Controls.Add(txt_nps2);
-			base.Controls.Add(label3);
-			base.Controls.Add(txt_nps1);
-			base.Controls.Add(label2);
-			base.Controls.Add(txt_ops);
-			base.Controls.Add(label1);
-			base.Controls.Add(btn_Cancel);
-			base.Controls.Add(btn_OK);
-			base.Name = "frmChMyPs";
+			AutoScaleDimensions = new System.Drawing.SizeF(6f, 12f);
+			AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+			ClientSize = new System.Drawing.Size(253, 196);
+			Controls.Add(txt_nps2);
+			Controls.Add(label3);
+			Controls.Add(txt_nps1);
+			Controls.Add(label2);
+			Controls.Add(txt_ops);
+			Controls.Add(label1);
+			Controls.Add(btn_Cancel);
+			Controls.Add(btn_OK);
+			Name = "frmChMyPs";
 			Text = "修改密码";
-			ResumeLayout(performLayout: false);
+			ResumeLayout(false);
 			PerformLayout();
 		}
 	}
