@@ -25,8 +25,6 @@ namespace GenerateArchive
         int iWHNum = 30;
         public DataGridViewTextBoxEditingControl CellEdit = null;
 
-        bool flag96 = true;
-        bool flag101 = true;
         /// <summary>
         /// handleData sets this to 1, and nothing in this form reads it.
         /// </summary>
@@ -638,7 +636,6 @@ namespace GenerateArchive
             if (dataGridView1.CurrentCell.ColumnIndex == 4)
             {
                 string text = ((TextBox)sender).Text;
-                string myText = dataGridView1.CurrentCell.EditedFormattedValue.ToString();
                 // Compares the length against the title limit while the title column is edited.
                 if (text.Length > iTitleNum)
                 {
