@@ -6,7 +6,7 @@ using Xunit;
 
 namespace GenerateArchive.Tests
 {
-	/// <summary>The data jobs J4 to J12, each through MDBData as the program calls it.</summary>
+	/// <summary>The data jobs, each through MDBData as the program calls it.</summary>
 	public class DataJobsTests : SignedIn
 	{
 		static string[] Column(DataTable dt, string name) => dt.Rows.Cast<DataRow>().Select(r => r[name].ToString()).ToArray();

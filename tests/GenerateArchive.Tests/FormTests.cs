@@ -8,7 +8,7 @@ using Xunit;
 
 namespace GenerateArchive.Tests
 {
-	/// <summary>The program's two windows, J2 and J3, each opened by Program.Main and used as a user does.</summary>
+	/// <summary>The program's two windows, each opened by Program.Main and used as a user does.</summary>
 	public class FormTests : UserTest
 	{
 		static T Find<T>(Form form, string name) where T : Control => (T)form.Controls.Find(name, true).Single();

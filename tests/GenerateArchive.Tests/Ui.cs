@@ -46,7 +46,7 @@ namespace GenerateArchive.Tests
 			return texts;
 		}
 
-		/// <summary>A volume of 案卷表, written through MDBData as J7 writes it.</summary>
+		/// <summary>A volume of 案卷表, written through MDBData as the volume job writes it.</summary>
 		protected void Volume(string aid)
 		{
 			DataTable an	= db.getAllAnData("全宗1").Tables[0];
